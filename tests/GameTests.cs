@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +36,15 @@ public class GameTests {
 
 	static int Plays(Component c) => c.GetComponent<AudioSource>().plays;
 	static string Trigger => ui.GetComponent<Animator>().trigger;
+
+	static string Output(Action act) {
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		act();
+		return output.ToString();
+	}
+
+	static void Buy(string id) => PurchaseManager.purchaseManager.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = new Product(id) });
 
 	[Fact]
 	public void TouchOnTheBottleStartsARound() {
@@ -118,5 +128,49 @@ public class GameTests {
 		Assert.Equal(ui.adsRemovedColor, ui.noAds.color);
 		Load("{\"highScore\":");
 		Assert.Equal("0", ui.highScoreText.text);
+	}
+
+	[Fact]
+	public void EveryFifthEndShowsAnAdUntilAdsAreRemoved() {
+		Load();
+		Assert.DoesNotContain("Ad shown", Output(() => { for(int i = 0; i < 4; i++) Fall(); }));
+		Assert.Contains("Ad shown", Output(Fall));
+		Buy("remove_ads");
+		Assert.DoesNotContain("Ad shown", Output(() => { for(int i = 0; i < 5; i++) Fall(); }));
+	}
+
+	[Fact]
+	public void OnlyACompletedPurchaseRemovesAds() {
+		Load();
+		Assert.Contains("OnPurchaseFailed", Output(ui.RemoveAds));
+		Buy("coins");
+		Assert.True(PlayerInfo.info.ads);
+		Buy("remove_ads");
+		Assert.False(PlayerInfo.info.ads);
+		Assert.Contains("\"ads\":false", File.ReadAllText(file));
+		Assert.Equal(ui.adsRemovedColor, ui.noAds.color);
+	}
+
+	[Fact]
+	public void PriceComesFromTheStore() {
+		Load();
+		UnityPurchasing.prices["remove_ads"] = "0,99 €";
+		Assert.Equal("0,99 €", PurchaseManager.purchaseManager.GetPrice("remove_ads"));
+	}
+
+	[Fact]
+	public void ShareSendsTheHighScoreThroughAChooser() {
+		Load("{\"highScore\":2}");
+		string shared = Output(() => { ui.Share(); Frames(1); });
+		Assert.Contains("EXTRA_TEXT, Beat my highscore of 2 ", shared);
+		Assert.Contains("currentActivity.startActivity(android.content.Intent.createChooser)", shared);
+		Assert.Equal(1, Plays(ui));
+	}
+
+	[Fact]
+	public void RateOpensTheStorePage() {
+		Load();
+		Assert.StartsWith("OpenURL market://details?id=", Output(ui.Rate));
+		Assert.Equal(1, Plays(ui));
 	}
 }
