@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void NewBottle(float range) {
-		activeBottle = Instantiate(bottle, Vector3.left * Random.Range(-range / 2, range / 2), Quaternion.identity) as Rigidbody;
+		activeBottle = Instantiate(bottle, Vector3.left * Random.Range(-range / 2, range / 2), Quaternion.identity);
 		activeBottle.centerOfMass = -Vector3.up * 0.75f;
 	}
 
