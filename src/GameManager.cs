@@ -130,17 +130,17 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void RescaleTarget() {
-		float x = 3 / (score / 4f);
-		x = Mathf.Clamp(x, 1, 3);
+		float width = 3 / (score / 4f);
+		width = Mathf.Clamp(width, 1, 3);
 
-		float range = 10 - x;
+		float range = 10 - width;
 		float targetX = Random.Range(-range / 2, range / 2);
 
 		while(Mathf.Abs(lastX - targetX) < 2) {
 			targetX = Random.Range(-range / 2, range / 2);
 		}
 
-		StartCoroutine(ConfigureTarget(targetX, x));
+		StartCoroutine(ConfigureTarget(targetX, width));
 		lastX = targetX;
 	}
 
