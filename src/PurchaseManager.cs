@@ -88,8 +88,8 @@ public class PurchaseManager : MonoBehaviour, IStoreListener {
 		Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
 	}
 
-	public string GetPrice(string characterName) {
-		Product p = m_StoreController.products.WithID(characterName);
+	public string GetPrice(string productId) {
+		Product p = m_StoreController.products.WithID(productId);
 
 		return p.metadata.localizedPriceString;
 	}
